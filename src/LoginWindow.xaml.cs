@@ -1,4 +1,3 @@
-using HandyControl.Tools;
 using Microsoft.Extensions.DependencyInjection;
 using QRCoder;
 using System;

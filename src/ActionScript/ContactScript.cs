@@ -1,3 +1,4 @@
+using FlaUI.Core.AutomationElements;
 using FlaUI.Core.Definitions;
 using Garmelia.Robot.AutoUi;
 using Garmelia.Robot.Job;
@@ -19,37 +20,7 @@ namespace Garmelia.Robot.ActionScript
             // Opens contacts, then the contact-management window. It reads each label and its
             // member count, and closes that window before returning.
             List<TagItem> list = new List<TagItem>();
-            var wechat = UiHelper.GetMainForm(ConstObject.AppName, "微信");
-            UiHelper.ClickElement(wechat, "通讯录");
-            var temp = wechat.FindAllDescendants().Where(p => p.Name == "联系人" && p.ControlType == ControlType.List).FirstOrDefault().Parent;
-            if (temp == null)
-            {
-                LogHelper.WriteError("未找到通讯录");
-                throw new Exception("未找到通讯录");
-            }
-
-            UiHelper.ElementInList(temp, "通讯录管理", 2, true, 100);
-            UiHelper.ClickElement(wechat, "通讯录管理");
-
-            var listViewWindow = ConstObject.flaApp.GetAllTopLevelWindows(ConstObject.automation).
-                FirstOrDefault(p => p.Title == "通讯录管理");
-            // The section named 标签 is clicked only when no visible 无标签 element exists.
-            if (!UiHelper.ExistElement(listViewWindow, "无标签"))
-            {
-                UiHelper.ClickElement(listViewWindow, "标签");
-            }
-            var tagEl = listViewWindow.FindAllDescendants().First(cf => cf.Name == "标签");
-            if (tagEl == null)
-            {
-                LogHelper.WriteError("找不到标签");
-                throw new Exception("找不到标签");
-            }
-            var tagChildItems = tagEl.FindNextElement();
-            if (tagChildItems == null)
-            {
-                LogHelper.WriteError("找不到子标签");
-                throw new Exception("找不到子标签");
-            }
+            var tagChildItems = OpenTagList(out var listViewWindow);
             var item = tagChildItems.FindAllDescendants().Where(cf => cf.ControlType == ControlType.ListItem).ToArray();
 
             foreach (var colItem in item)
@@ -68,6 +39,46 @@ namespace Garmelia.Robot.ActionScript
             // Closed here so the management window is not left open over the main window.
             listViewWindow.Close();
             return list;
+        }
+
+        /// <summary>
+        /// Opens contacts, then the contact-management window, and returns the element that lists
+        /// its tags.
+        /// </summary>
+        public AutomationElement OpenTagList(out Window listViewWindow)
+        {
+            var wechat = UiHelper.GetMainForm(ConstObject.AppName, "微信");
+            UiHelper.ClickElement(wechat, "通讯录");
+            var temp = wechat.FindAllDescendants().Where(p => p.Name == "联系人" && p.ControlType == ControlType.List).FirstOrDefault().Parent;
+            if (temp == null)
+            {
+                LogHelper.WriteError("未找到通讯录");
+                throw new Exception("未找到通讯录");
+            }
+
+            UiHelper.ElementInList(temp, "通讯录管理", 2, true, 100);
+            UiHelper.ClickElement(wechat, "通讯录管理");
+
+            listViewWindow = ConstObject.flaApp.GetAllTopLevelWindows(ConstObject.automation).
+                FirstOrDefault(p => p.Title == "通讯录管理");
+            // The section named 标签 is clicked only when no visible 无标签 element exists.
+            if (!UiHelper.ExistElement(listViewWindow, "无标签"))
+            {
+                UiHelper.ClickElement(listViewWindow, "标签");
+            }
+            var tagEl = listViewWindow.FindAllDescendants().First(cf => cf.Name == "标签");
+            if (tagEl == null)
+            {
+                LogHelper.WriteError("找不到标签");
+                throw new Exception("找不到标签");
+            }
+            var tagChildItems = tagEl.FindNextElement();
+            if (tagChildItems == null)
+            {
+                LogHelper.WriteError("找不到子标签");
+                throw new Exception("找不到子标签");
+            }
+            return tagChildItems;
         }
 
     }

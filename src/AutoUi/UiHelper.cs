@@ -1,4 +1,5 @@
 using FlaUI.Core.AutomationElements;
+using FlaUI.Core.Input;
 using HandyControl.Controls;
 using System;
 using System.Diagnostics;
@@ -204,6 +205,30 @@ namespace Garmelia.Robot.AutoUi
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// 滚动列表，直到name项可见
+        /// </summary>
+        /// <param name="el">the list</param>
+        /// <param name="name">the item to bring into view</param>
+        /// <param name="wheelLines">wheel lines per scroll</param>
+        /// <param name="toTop">scroll toward the top when true, else toward the bottom</param>
+        /// <param name="maxTimes">the most scrolls</param>
+        public static bool ElementInList(FlaUI.Core.AutomationElements.AutomationElement el, string name, int wheelLines, bool toTop, int maxTimes)
+        {
+            var rect = el.BoundingRectangle;
+            for (int i = 0; i < maxTimes; i++)
+            {
+                if (CheckListElementInList(el, name))
+                {
+                    return true;
+                }
+                Mouse.MoveTo(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+                Mouse.Scroll(toTop ? wheelLines : -wheelLines);
+                Thread.Sleep(ConstObject.Delta);
+            }
+            return CheckListElementInList(el, name);
         }
 
         /// <summary>

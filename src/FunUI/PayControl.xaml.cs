@@ -1,5 +1,4 @@
 using HandyControl.Controls;
-using HandyControl.Properties.Langs;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using System;
@@ -84,6 +83,8 @@ namespace Garmelia.Robot.FunUI
                        DoWork();
                    }
                 );
+                // The poll ends only on a paid order, so it must not keep the program alive.
+                QueryOrders.IsBackground = true;
                 QueryOrders.Start();
             }
             else
@@ -116,14 +117,14 @@ namespace Garmelia.Robot.FunUI
 
                   // 画图
                   System.Drawing.Bitmap outputImg = qrCode.GetGraphic(
-                                       dpi: 100,
+                                       pixelsPerModule: 100,
                                        darkColor: System.Drawing.Color.Black,
                                        lightColor: System.Drawing.Color.White,
                                        icon: logo,
                                        iconSizePercent: 15,
                                        iconBorderWidth: 0,
                                        drawQuietZones: true,
-                                       quietZoneColor: null
+                                       iconBackgroundColor: null
                                    );
 
                   // Only the raw handle crosses threads. The BitmapSource is created on the UI

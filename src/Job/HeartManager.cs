@@ -5,7 +5,6 @@ using static Garmelia.Robot.Network.NetworkHelper;
 using static Garmelia.Robot.Network.NetworkExt;
 using System.Threading;
 using Garmelia.Robot.Network;
-using Garmelia.Robot.UI;
 
 namespace Garmelia.Robot.Job
 {

@@ -198,8 +198,8 @@ namespace Garmelia.Robot.Job
                 NameList = NameList, //现阶段暂无意义
                 Message = String.Join(",", this.JobParams.message.Where(x => x.type == "text").Select(x => x.getContent())),
                 LocalFileUrl = this.JobParams.message.Where(x => x.type == "image").SelectMany(x => x.content),
-                SendCount = TotalUser, //已发送数量
-                Count = CurrentUser, //发送总数量
+                SendCount = CurrentUser, //已发送数量
+                Count = TotalUser, //发送总数量
                 JobId = (int)id
             };
             // If the joined text contains the nick-name marker, the script is asked to add each

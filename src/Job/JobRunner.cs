@@ -6,7 +6,6 @@ using System.Windows;
 using Garmelia.Robot.Model;
 using Garmelia.Robot.Network;
 using static Garmelia.Robot.Network.NetworkExt;
-using Garmelia.Robot.UI;
 using Garmelia.Robot.Util;
 
 namespace Garmelia.Robot.Job
@@ -95,7 +94,7 @@ namespace Garmelia.Robot.Job
 
                 switch ((JobStatus)jobInfo.Status)
                 {
-                    case JobStatus.Start:
+                    case JobStatus.Running:
 
                         // An empty notice falls back to a warning not to touch the mouse or
                         // keyboard during the task.

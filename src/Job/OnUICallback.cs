@@ -17,9 +17,12 @@ namespace Garmelia.Robot.Job
             UI.refreshChatInfo(jobInfo, autoScrollBottom);
         }
 
+        /// <summary>
+        /// The timeout comes in milliseconds; UI.NoticeMessage counts seconds.
+        /// </summary>
         public void OnNoticeMessage(string message, int timeout = 5000)
         {
-            UI.NoticeMessage(message, timeout);
+            UI.NoticeMessage(message, timeout / 1000);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Garmelia.Robot.Helper;
 
 namespace Garmelia.Robot.Model
 {

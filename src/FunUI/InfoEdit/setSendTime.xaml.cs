@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Garmelia.Robot.DevControl;
-using Garmelia.Robot.Db;
 using Garmelia.Robot.Model;
 using Garmelia.Robot.Util;
 using Button = System.Windows.Controls.Button;
