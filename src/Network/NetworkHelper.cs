@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using Garmelia.Robot.Job;
@@ -57,7 +58,7 @@ namespace Garmelia.Robot.Network
                     LabelList = jobParams.label.Select(l => new UploadTagItem { TagName = l.TagName, TagCount = l.TagCount.ToString() }).ToList(),
                     SkipList = jobParams.skip.Select(s => s.TagName).ToArray(),
                     Intervals = jobParams.intervals,
-                    SendTime = jobParams.sendTime?.ToString("yyyy-MM-dd HH:mm:ss")
+                    SendTime = jobParams.sendTime?.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)
                 }
             });
             return Post<ChangeRpaJobRes>("api/ChangeRpaJob", req);
@@ -132,7 +133,7 @@ namespace Garmelia.Robot.Network
             {
                 PCDevice = DeviceHelper.GetDeviceId(),
                 PcProductId = ConstObject.ProductId,
-                CreateTime = time.ToString("yyyy-MM-dd HH:mm:ss")
+                CreateTime = time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)
             };
             return Post<TRpaDeviceProduct>("api/ExitRpaDeviceProduct", req);
         }
