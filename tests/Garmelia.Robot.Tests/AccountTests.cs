@@ -86,6 +86,23 @@ namespace Garmelia.Robot.Tests
         }
 
         [Fact]
+        public void UnreachableServerGivesAFailedResult()
+        {
+            Environment.SetEnvironmentVariable("GARMELIA_API_URL", "http://127.0.0.1:1/");
+            try
+            {
+                var result = NetworkHelper.StartConfig();
+                Assert.False(result.IsSucceed);
+                Assert.False(string.IsNullOrEmpty(result.Message));
+                Assert.Null(JobResponse.parse(NetworkHelper.GetRpaJobListIncludeDel(new JobInfos())));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GARMELIA_API_URL", Url);
+            }
+        }
+
+        [Fact]
         public void FCodeIsRefused()
         {
             SignIn();

@@ -14,7 +14,7 @@ namespace Garmelia.Robot.Tests
     /// </summary>
     public abstract class VendorServerTestBase : IDisposable
     {
-        private const string Url = "http://127.0.0.1:5081/";
+        protected const string Url = "http://127.0.0.1:5081/";
         private static int mobiles;
 
         protected static readonly VendorService Server = StartServer();
