@@ -31,6 +31,13 @@ namespace VendorServer
         private readonly Dictionary<string, DateTime> heartbeats = new Dictionary<string, DateTime>();
         private readonly List<JsonNode> reports = new List<JsonNode>();
 
+        // The pages that StartConfig.json's agreementUrl and privateUrl point at.
+        private static readonly Dictionary<string, string> pages = new Dictionary<string, string>
+        {
+            ["agreement.html"] = Page("授权及服务协议"),
+            ["privacy.html"] = Page("隐私协议")
+        };
+
         public void Start(string url)
         {
             listener.Prefixes.Add(url.EndsWith("/") ? url : url + "/");
@@ -85,6 +92,14 @@ namespace VendorServer
                     return;
                 }
                 var path = context.Request.Url.AbsolutePath.Trim('/');
+                if (context.Request.HttpMethod == "GET" && pages.TryGetValue(path, out var page))
+                {
+                    Console.WriteLine($"{DateTime.Now.ToString(TimeFormat)} {path}");
+                    context.Response.ContentType = "text/html; charset=utf-8";
+                    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(page));
+                    context.Response.Close();
+                    continue;
+                }
                 var body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
                 object reply;
                 lock (stateLock)
@@ -325,6 +340,10 @@ namespace VendorServer
             usersByToken[token] = user;
             return token;
         }
+
+        private static string Page(string title) =>
+            $"<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>{title}</title></head>" +
+            $"<body><h1>{title}</h1><p>本页代替服务商的《{title}》页面。</p></body></html>";
 
         private static string Text(JsonNode req, string name) => (string)req[name];
 
