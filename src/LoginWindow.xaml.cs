@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing.Imaging;
 using System.Net.Http;
+using System.Runtime.InteropServices;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -31,8 +32,8 @@ namespace Garmelia.Robot
     {
 
         /// <summary>
-        /// Each QR tab selection or refresh creates a new source and thread here. Window_Closing
-        /// and a successful scan cancel whichever source is current.
+        /// Each QR tab selection or refresh cancels the current source, then creates a new source
+        /// and thread here. Window_Closing and a successful scan cancel whichever source is current.
         /// </summary>
         private Thread thread;
         private CancellationTokenSource cts;
@@ -134,24 +135,29 @@ namespace Garmelia.Robot
             using (var data = generator.CreateQrCode(qrContent, Eccl))
             using (var code = new QRCode(data))
             {
-                System.Drawing.Bitmap img = Properties.Resources.logo2;
+                using System.Drawing.Bitmap img = Properties.Resources.logo2;
                 // 100 px per module, a logo at 15% size with a 6 px border, quiet zone drawn. The
                 // logo covers modules, so the error correction level must still let the code
                 // decode.
-                var bitmap = code.GetGraphic(100, System.Drawing.Color.Black, System.Drawing.Color.White, img, 15, 6, true);
+                using var bitmap = code.GetGraphic(100, System.Drawing.Color.Black, System.Drawing.Color.White, img, 15, 6, true);
 
                 // The handle is made on this worker thread, but the BitmapSource is created on the
-                // UI thread because the Image control belongs to the dispatcher.
+                // UI thread because the Image control belongs to the dispatcher. The source holds a
+                // copy, so the handle is deleted there.
                 var ptr = bitmap.GetHbitmap();
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     var source = Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, Int32Rect.Empty,
                     BitmapSizeOptions.FromEmptyOptions());
+                    DeleteObject(ptr);
                     pictureBoxQRCode.Source = source;
                     loading.Visibility = System.Windows.Visibility.Hidden;
                 }));
             }
         }
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         private void BtnRefresh_Click(object sender, RoutedEventArgs e)
         {
@@ -179,8 +185,10 @@ namespace Garmelia.Robot
             }).Start();
 
             // Polling starts at once and does not wait for the QR image to render.
+            cts?.Cancel();
             cts = new CancellationTokenSource();
-            thread = new Thread(() => DoWork(cts.Token));
+            var token = cts.Token;
+            thread = new Thread(() => DoWork(token));
             thread.Start();
         }
 
@@ -333,8 +341,10 @@ namespace Garmelia.Robot
 
                 #region  轮训状态
 
+                cts?.Cancel();
                 cts = new CancellationTokenSource();
-                thread = new Thread(() => DoWork(cts.Token));
+                var token = cts.Token;
+                thread = new Thread(() => DoWork(token));
                 thread.Start();
 
                 #endregion  轮训状态

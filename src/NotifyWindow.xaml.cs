@@ -13,8 +13,8 @@ namespace Garmelia.Robot
     public partial class NotifyWindow : Window
     {
         /// <summary>
-        /// System.Timers.Timer fires on a thread-pool thread. CloseDelaySecond is changed there
-        /// directly, and only Hide is marshalled to the UI thread.
+        /// System.Timers.Timer fires on a thread-pool thread. Each tick is marshalled to the UI
+        /// thread, where CustomShow sets CloseDelaySecond, so the two never overlap.
         /// </summary>
         private Timer timer;
 
@@ -36,16 +36,16 @@ namespace Garmelia.Robot
 
         private void Timer_Elapsed(object? sender, ElapsedEventArgs e)
         {
-            if (ViewModel.CloseDelaySecond > 0)
-            {
-                ViewModel.CloseDelaySecond = ViewModel.CloseDelaySecond - 1;
-            }
-            else
-            {
-                Dispatcher.Invoke(new Action(() => {
+            Dispatcher.Invoke(new Action(() => {
+                if (ViewModel.CloseDelaySecond > 0)
+                {
+                    ViewModel.CloseDelaySecond = ViewModel.CloseDelaySecond - 1;
+                }
+                else
+                {
                     this.Hide();
-                }));
-            }
+                }
+            }));
         }
 
         /// <summary>

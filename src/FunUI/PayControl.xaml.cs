@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
+using System.Runtime.InteropServices;
 using System.Text.Json;
 using System.Threading;
 using System.Windows;
@@ -32,9 +33,11 @@ namespace Garmelia.Robot.FunUI
     public partial class PayControl : UserControl
     {
         /// <summary>
-        /// Runs DoWork, whose loop ends only when one of the plan orders is paid.
+        /// Runs DoWork, whose loop ends when one of the plan orders is paid or when the control is
+        /// unloaded, which cancels queryCts.
         /// </summary>
         private Thread QueryOrders;
+        private CancellationTokenSource queryCts;
         /// <summary>
         /// An empty value means no order exists for that plan yet, and DoWork skips blank numbers.
         /// GenPerOrder writes these fields and the polling thread reads them.
@@ -64,10 +67,12 @@ namespace Garmelia.Robot.FunUI
                 }
 
                 // The network calls run off the UI thread. ShowPrices is queued only after
-                // serverStartConfig is assigned, because it reads that field.
+                // serverStartConfig is assigned, and only when the server sent it, because it reads
+                // that field.
                 new Thread(() => {
                     serverStartConfig = NetworkHelper.StartConfig().Data;
-                    Dispatcher.BeginInvoke(new Action(ShowPrices), null);
+                    if (serverStartConfig != null)
+                        Dispatcher.BeginInvoke(new Action(ShowPrices), null);
 
                     // 生成 3 个
                     GenPerOrder(1);
@@ -77,13 +82,16 @@ namespace Garmelia.Robot.FunUI
                 
                 // 异步查一次订单，看看订单是否存在，
                 // 使用循环看订单
+                queryCts?.Cancel();
+                queryCts = new CancellationTokenSource();
+                var token = queryCts.Token;
                 QueryOrders = new Thread(
                    () =>
                    {
-                       DoWork();
+                       DoWork(token);
                    }
                 );
-                // The poll ends only on a paid order, so it must not keep the program alive.
+                // The poll waits for a paid order, so it must not keep the program alive.
                 QueryOrders.IsBackground = true;
                 QueryOrders.Start();
             }
@@ -95,6 +103,11 @@ namespace Garmelia.Robot.FunUI
                 loginWindow.Owner = mainWindow;
                 loginWindow.Show();
             }
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            queryCts?.Cancel();
         }
 
         private void RenderQrCode(System.Windows.Controls.Image img,String level , String qrContent)
@@ -113,10 +126,10 @@ namespace Garmelia.Robot.FunUI
             {
                   // The logo covers the centre 15% of the code, so the error-correction level has
                   // to absorb the modules it hides.
-                  System.Drawing.Bitmap logo = global::Garmelia.Robot.Properties.Resources.logo2;
+                  using System.Drawing.Bitmap logo = global::Garmelia.Robot.Properties.Resources.logo2;
 
                   // 画图
-                  System.Drawing.Bitmap outputImg = qrCode.GetGraphic(
+                  using System.Drawing.Bitmap outputImg = qrCode.GetGraphic(
                                        pixelsPerModule: 100,
                                        darkColor: System.Drawing.Color.Black,
                                        lightColor: System.Drawing.Color.White,
@@ -128,7 +141,8 @@ namespace Garmelia.Robot.FunUI
                                    );
 
                   // Only the raw handle crosses threads. The BitmapSource is created on the UI
-                  // thread so that the Image, which belongs to that thread, can take it as Source.
+                  // thread so that the Image, which belongs to that thread, can take it as Source;
+                  // the source holds a copy, so the handle is deleted there.
                   IntPtr imgPtr = outputImg.GetHbitmap();
 
                   // 确保 UI 线程执行
@@ -137,12 +151,16 @@ namespace Garmelia.Robot.FunUI
                       {
                           var source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
                              imgPtr, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                          DeleteObject(imgPtr);
 
                           img.Source = source;
                       }));
             }  
         }
         
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         private void BtnRefresh_Click(object sender, RoutedEventArgs e)
         {
             Button senderButton = sender as Button;
@@ -214,13 +232,17 @@ namespace Garmelia.Robot.FunUI
 
         }
         /// <summary>
-        /// Runs on a background thread and queries every 5 seconds. Only a paid order ends the
-        /// loop, and the UI work after it is marshalled to the dispatcher.
+        /// Runs on a background thread and queries every 5 seconds. A paid order ends the loop, and
+        /// the UI work after it is marshalled to the dispatcher; a cancel ends it with nothing more.
         /// </summary>
-        private void DoWork()
+        private void DoWork(CancellationToken token)
         {
             while (true)
             {
+                if (token.IsCancellationRequested)
+                {
+                    return;
+                }
                 QueryOrderByOrderNosReq queryOrderByOrderNosReq = new QueryOrderByOrderNosReq();
                 queryOrderByOrderNosReq.OrderNos = new List<string>();
                 if(!string.IsNullOrWhiteSpace(this.LastOutOrderNo1))
@@ -331,8 +353,10 @@ namespace Garmelia.Robot.FunUI
 
         private void labProtocal_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // Needs serverStartConfig, which the startup thread in UserControl_Loaded loads.
-            String url = serverStartConfig.StartServiceInfo.AgreementUrl;
+            // Needs serverStartConfig, which the startup thread in UserControl_Loaded loads; until
+            // it is there the link does nothing.
+            String url = serverStartConfig?.StartServiceInfo?.AgreementUrl;
+            if (url == null) return;
             // On .NET 8 UseShellExecute defaults to false. It must be true for a URL to open in
             // the default browser.
             Process.Start(new ProcessStartInfo(url) { UseShellExecute = true }); // 使用默认浏览器打开
@@ -340,7 +364,8 @@ namespace Garmelia.Robot.FunUI
 
         private void labPrivacy_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            String url = serverStartConfig.StartServiceInfo.PrivateUrl;
+            String url = serverStartConfig?.StartServiceInfo?.PrivateUrl;
+            if (url == null) return;
             Process.Start(new ProcessStartInfo(url) { UseShellExecute = true }); // 使用默认浏览器打开
         }
     }

@@ -129,7 +129,7 @@ namespace Garmelia.Robot.Job
         {
             if (instance == null)
             {
-                instance = new JobManager();
+                return null;
             }
             return instance.gets().FirstOrDefault(m => m.id == jobId);
         }

@@ -13,7 +13,7 @@ namespace Garmelia.Robot.Job
         static Task? task = null;
         /// <summary>
         /// Refreshes the list after a 500 ms delay; a call while a previous task is still recorded
-        /// cancels that token source and replaces it.
+        /// cancels that token source, which ends the pending delay, and replaces it.
         /// </summary>
         public static void refreshChatList(JobInfos jobInfos)
         {
@@ -23,8 +23,9 @@ namespace Garmelia.Robot.Job
                 cts = new CancellationTokenSource();
                 task = null;
             }
+            var token = cts.Token;
             task = Task.Factory.StartNew(async () => {
-                await Task.Delay(500);
+                await Task.Delay(500, token);
                 // Invoke blocks until the UI thread runs the refresh, since WPF controls may be
                 // touched only on that thread.
                 App.Current.Dispatcher.Invoke(() =>
@@ -32,7 +33,7 @@ namespace Garmelia.Robot.Job
                     App.Current.ServiceProvider.GetRequiredService<ChatList>().RefreshJobList(jobInfos, true);
                 });
                 task = null;
-            }, cts.Token);
+            }, token);
         }
 
         public static void refreshChatInfo(JobInfo jobInfo, bool autoScrollBottom = false)

@@ -27,6 +27,8 @@ namespace Garmelia.Robot.Tests
             ConstObject.BasicUserInfo = null;
 
             Assert.False(NetworkExt.IsVipAvailabe());
+            // A look-up before any Start leaves no unopened store behind for Start to keep.
+            Assert.Null(JobManager.Get(1));
             Assert.Null(JobManager.Start());
             Assert.Null(JobRunner.Start());
             Assert.Equal(-1, JobManager.Add(ScriptManager.SendToTags, new List<TagItem> { new TagItem { TagName = "t", TagCount = "1" } },
