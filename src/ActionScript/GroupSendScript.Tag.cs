@@ -41,7 +41,7 @@ namespace Garmelia.Robot.ActionScript
                 {
                     result.Data.Status = 4; //中止
                     result.Data.Message = "任务已停止";
-                    return result.SetSuceccful();
+                    return result.SetSuccessful();
                 }
                 OpenChat(wechat, member.NickName);
                 if (!string.IsNullOrEmpty(req.Message))
@@ -61,7 +61,7 @@ namespace Garmelia.Robot.ActionScript
             result.Data.Status = (int)JobStatus.Success;
             jobInfo.jobResult = JsonHelper.stringify(jobInfo.TagAndNick);
             JobManager.SetJobResult(jobInfo);
-            return result.SetSuceccful();
+            return result.SetSuccessful();
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace Garmelia.Robot.ActionScript
                     };
                     //发送到一个标签
                     var one = SendToTag(scriptObj, jobInfo, onProgress);
-                    if (one.IsSuceccful())
+                    if (one.IsSuccessful())
                     {
                         // The total advances only on success. A failed label leaves the previous
                         // count in place.
@@ -96,7 +96,7 @@ namespace Garmelia.Robot.ActionScript
                 }
             }
             // Also reached after a break with status 4, so callers must check Data.Status.
-            return result.SetSuceccful();
+            return result.SetSuccessful();
         }
 
     }

@@ -8,8 +8,8 @@ namespace Garmelia.Robot.ActionScript
         public object Run(string name, params object[] param)
         {
             //拿到参数类型
-            var argures = param.Select(x => x.GetType()).ToArray();
-            var script = GetType().GetMethod(name, argures);
+            var argumentTypes = param.Select(x => x.GetType()).ToArray();
+            var script = GetType().GetMethod(name, argumentTypes);
             if (script == null)
             {
                 // Returns null when no public instance method matches the name and exact argument

@@ -215,7 +215,7 @@ namespace Garmelia.Robot.Job
                 return true;
             }
             // Otherwise the script's own status is taken, and that need not be Success.
-            if (result.IsSuceccful())
+            if (result.IsSuccessful())
             {
                 this.setStatus(result.Data.Status, onProgress);
                 return true;

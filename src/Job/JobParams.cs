@@ -58,15 +58,15 @@ namespace Garmelia.Robot.Job
         /// </summary>
         public (int start, int end) getIntervals()
         {
-            (int, int) intervals_realy = (1, 4);
-            if (string.IsNullOrEmpty(intervals)) return intervals_realy;
+            (int, int) parsedIntervals = (1, 4);
+            if (string.IsNullOrEmpty(intervals)) return parsedIntervals;
 
             var arr = intervals.Split("-");
             if (arr.Any() && arr.Length == 2)
             {
-                intervals_realy = (int.Parse(arr.FirstOrDefault()!), int.Parse(arr.LastOrDefault()!));
+                parsedIntervals = (int.Parse(arr.FirstOrDefault()!), int.Parse(arr.LastOrDefault()!));
             }
-            return intervals_realy;
+            return parsedIntervals;
         }
 
         public DateTime getSendTime()

@@ -15,7 +15,7 @@ namespace Garmelia.Robot.Job
     /// </summary>
     public class JobRunner
     {
-        public delegate void ProgressDelegate(JobInfo jobInfo, string noticMessage = "");
+        public delegate void ProgressDelegate(JobInfo jobInfo, string noticeMessage = "");
         public OnUICallback onUICallback = new OnUICallback();
 
         private static JobRunner instance;
@@ -86,7 +86,7 @@ namespace Garmelia.Robot.Job
             thread = null;
         }
 
-        private void onProgress(JobInfo jobInfo, string noticMessage = "")
+        private void onProgress(JobInfo jobInfo, string noticeMessage = "")
         {
             if (jobInfo != null && onUICallback != null)
             {
@@ -98,7 +98,7 @@ namespace Garmelia.Robot.Job
 
                         // An empty notice falls back to a warning not to touch the mouse or
                         // keyboard during the task.
-                        onUICallback.OnNoticeMessage(string.IsNullOrEmpty(noticMessage) ? "开始执行任务，请勿使用鼠标和键盘！" : noticMessage, 5 * 1000);
+                        onUICallback.OnNoticeMessage(string.IsNullOrEmpty(noticeMessage) ? "开始执行任务，请勿使用鼠标和键盘！" : noticeMessage, 5 * 1000);
                         break;
                     case JobStatus.Success:
 

@@ -9,7 +9,7 @@ namespace Garmelia.Robot.Model
     {
         /// <summary>
         /// A new result starts as failed with a default message, so a path that never calls
-        /// SetSuceccful reports failure.
+        /// SetSuccessful reports failure.
         /// </summary>
         public ContractResult()
         {
@@ -39,7 +39,7 @@ namespace Garmelia.Robot.Model
         /// <summary>
         /// 判断操作是否成功
         /// </summary>
-        public bool IsSuceccful()
+        public bool IsSuccessful()
         {
             return Success;
         }
@@ -48,7 +48,7 @@ namespace Garmelia.Robot.Model
         /// </summary>
         /// <returns>ContractResult</returns>
 
-        public ContractResult SetSuceccful()
+        public ContractResult SetSuccessful()
         {
             // "SUCCESS" replaces any earlier error text.
             this.Success = true;
@@ -81,10 +81,10 @@ namespace Garmelia.Robot.Model
         /// 返回一个成功的操作
         /// </summary>
         /// <returns>ContractResult</returns>
-        public ContractResult<T> SetSuceccful(T data = default(T))
+        public ContractResult<T> SetSuccessful(T data = default(T))
         {
             this.Success = true;
-            // A null argument leaves Data unchanged, so SetSuceccful() keeps previously set data.
+            // A null argument leaves Data unchanged, so SetSuccessful() keeps previously set data.
             // For value types, default is not null, so 0 or false does overwrite it.
             if (data != null)
             {

@@ -51,7 +51,7 @@ namespace Garmelia.Robot.Tests
             var result = RunSendToTags();
 
             // JobInfo.start sets Error for a failed result while the total is not reached.
-            Assert.False(result.IsSuceccful());
+            Assert.False(result.IsSuccessful());
             Assert.Equal(NotRunning, result.ErrorMessage);
             Assert.Equal(4, result.Data.Status);
             Assert.NotEqual(jobInfo.TotalUser, jobInfo.CurrentUser);
@@ -65,7 +65,7 @@ namespace Garmelia.Robot.Tests
 
             var result = RunSendToTags();
 
-            Assert.True(result.IsSuceccful());
+            Assert.True(result.IsSuccessful());
             Assert.Equal(0, result.Data.SendCount);
             Assert.Equal(new[] { "friends", "work" }, jobInfo.TagAndNick.Select(t => t.Tag));
             Assert.All(jobInfo.TagAndNick, t => Assert.Empty(t.NickName));
