@@ -55,7 +55,7 @@ namespace Garmelia.Robot.ActionScript
                 jobInfo.addNameList(member.NickName);
                 tagAndNick.NickName.Add(member.NickName);
                 result.Data.SendCount++;
-                jobInfo.setPercent(result.Data.SendCount, onProgress);
+                jobInfo.setCurrentUser(result.Data.SendCount, onProgress);
                 Thread.Sleep(UiHelper.GetRandomValue(start, end + 1) * 1000);
             }
             result.Data.Status = (int)JobStatus.Success;

@@ -109,10 +109,9 @@ namespace Garmelia.Robot.Job
             JobManager.RemoveJob(this);
         }
         /// <summary>
-        /// Returns the number of users reached so far, not a share. setPercent and JobInfos.Add
-        /// compare it as a count.
+        /// Returns the number of users reached so far.
         /// </summary>
-        public int getPercent()
+        public int getCurrentUser()
         {
             return CurrentUser;
         }
@@ -121,16 +120,14 @@ namespace Garmelia.Robot.Job
         /// Updates the sent count and reports progress, but unlike setStatus it does not sync to
         /// JobManager.
         /// </summary>
-        public JobInfo setPercent(int percent, JobRunner.ProgressDelegate onProgress = null)
+        public JobInfo setCurrentUser(int currentUser, JobRunner.ProgressDelegate onProgress = null)
         {
-            if (CurrentUser != percent)
+            if (CurrentUser != currentUser)
             {
+                CurrentUser = currentUser;
+                if (onProgress != null)
                 {
-                    CurrentUser = percent;
-                    if (onProgress != null)
-                    {
-                        onProgress(this, "");
-                    }
+                    onProgress(this, "");
                 }
             }
             return this;

@@ -37,9 +37,9 @@ namespace Garmelia.Robot.Job
                 if (this[i].id == jobInfo.id)
                 {
                     found = true;
-                    if (this[i].getPercent() != jobInfo.getPercent())
+                    if (this[i].getCurrentUser() != jobInfo.getCurrentUser())
                     {
-                        this[i].setPercent(jobInfo.getPercent(), null);
+                        this[i].setCurrentUser(jobInfo.getCurrentUser(), null);
                         change = true;
                     }
                     if (jobInfo.Status > this[i].Status)
