@@ -77,15 +77,15 @@ namespace Garmelia.Robot
                     return;
                 }
 
-                var d = NetworkHelper.ExitRpaDeviceProduct(CurrentTime);
-                if (d != null && d.StatusCode == 200 && d.IsSucceed)
+                var deviceProduct = NetworkHelper.ExitRpaDeviceProduct(CurrentTime);
+                if (deviceProduct != null && deviceProduct.StatusCode == 200 && deviceProduct.IsSucceed)
                 {
-                    if (d.Data != null && !string.IsNullOrWhiteSpace(d.Data.PcUserCode))
+                    if (deviceProduct.Data != null && !string.IsNullOrWhiteSpace(deviceProduct.Data.PcUserCode))
                     {
                         // The session is stored on this worker thread. All window and control work
                         // below must go through the Dispatcher.
-                        ConstObject.UserCode = d.Data.PcUserCode;
-                        ConstObject.AccessToken = d.Data.AccessToken;
+                        ConstObject.UserCode = deviceProduct.Data.PcUserCode;
+                        ConstObject.AccessToken = deviceProduct.Data.AccessToken;
                         ConstObject.IsLogin = true;
                         NetworkExt.GetBasicUserInfo();
                         this.Dispatcher.BeginInvoke(new Action(() =>
@@ -353,12 +353,12 @@ namespace Garmelia.Robot
 
         private void labMemberProtocal_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var encodeUrl = "https://cms.vendor.example/article/detail/member-service-agreement.html";
+            var agreementUrl = "https://cms.vendor.example/article/detail/member-service-agreement.html";
             // UseShellExecute is needed on .NET for a URL to open in the default browser. Its
             // default there is false.
             Process.Start(new ProcessStartInfo
             {
-                FileName = encodeUrl,
+                FileName = agreementUrl,
                 UseShellExecute = true
             });
         }

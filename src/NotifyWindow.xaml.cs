@@ -54,10 +54,10 @@ namespace Garmelia.Robot
         /// </summary>
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            var MainWindow = App.Current.ServiceProvider.GetRequiredService<MainWindow>();
-            if (!MainWindow.IsActive)
+            var mainWindow = App.Current.ServiceProvider.GetRequiredService<MainWindow>();
+            if (!mainWindow.IsActive)
             {
-                MainWindow.Show();
+                mainWindow.Show();
             }
             this.Hide();
             e.Cancel = true;

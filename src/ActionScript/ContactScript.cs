@@ -21,9 +21,9 @@ namespace Garmelia.Robot.ActionScript
             // member count, and closes that window before returning.
             List<TagItem> list = new List<TagItem>();
             var tagChildItems = OpenTagList(out var listViewWindow);
-            var item = tagChildItems.FindAllDescendants().Where(cf => cf.ControlType == ControlType.ListItem).ToArray();
+            var listItems = tagChildItems.FindAllDescendants().Where(cf => cf.ControlType == ControlType.ListItem).ToArray();
 
-            foreach (var colItem in item)
+            foreach (var colItem in listItems)
             {
                 // In each list item, the first Text element is the label name and its next sibling
                 // holds the count.
@@ -49,14 +49,14 @@ namespace Garmelia.Robot.ActionScript
         {
             var wechat = UiHelper.GetMainForm(ConstObject.AppName, "微信");
             UiHelper.ClickElement(wechat, "通讯录");
-            var temp = wechat.FindAllDescendants().Where(p => p.Name == "联系人" && p.ControlType == ControlType.List).FirstOrDefault().Parent;
-            if (temp == null)
+            var contactPanel = wechat.FindAllDescendants().Where(p => p.Name == "联系人" && p.ControlType == ControlType.List).FirstOrDefault().Parent;
+            if (contactPanel == null)
             {
                 LogHelper.WriteError("未找到通讯录");
                 throw new Exception("未找到通讯录");
             }
 
-            UiHelper.ElementInList(temp, "通讯录管理", 2, true, 100);
+            UiHelper.ElementInList(contactPanel, "通讯录管理", 2, true, 100);
             UiHelper.ClickElement(wechat, "通讯录管理");
 
             listViewWindow = ConstObject.flaApp.GetAllTopLevelWindows(ConstObject.automation).

@@ -245,11 +245,11 @@ namespace Garmelia.Robot.AutoUi
             }
             // Only the first descendant with this exact name is clicked. The wait of 10 × Delta
             // lets the UI react before the next lookup.
-            var items = parentElement.FindFirstDescendant(cf => cf.ByName(name));
-            if (items != null)
+            var item = parentElement.FindFirstDescendant(cf => cf.ByName(name));
+            if (item != null)
             {
-                DrawHighlight(items);
-                items.Click();
+                DrawHighlight(item);
+                item.Click();
                 Thread.Sleep(10 * ConstObject.Delta);
                 return;
             }
