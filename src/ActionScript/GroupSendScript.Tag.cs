@@ -28,7 +28,7 @@ namespace Garmelia.Robot.ActionScript
                     JobId = req.JobId,
                     SendCount = req.SendCount,
                     Count = req.Count,
-                    Status = 1,  //进行中
+                    Status = (int)JobStatus.Running,  //进行中
                 }
             };
             var members = ReadMembers(req.TagName);
@@ -39,7 +39,7 @@ namespace Garmelia.Robot.ActionScript
             {
                 if (ConstObject.NeedStop)
                 {
-                    result.Data.Status = 4; //中止
+                    result.Data.Status = (int)JobStatus.Stop; //中止
                     result.Data.Message = "任务已停止";
                     return result.SetSuccessful();
                 }

@@ -21,7 +21,7 @@ namespace Garmelia.Robot.ActionScript
         /// <returns></returns>
         public ContractResult<ScriptResult> SendToTags(ScriptRunRequest req, JobInfo jobInfo, JobRunner.ProgressDelegate onProgress)
         {
-            // Status codes used here: 1 means in progress, 4 means ended by failure.
+            // Status codes used here: Running means in progress, Stop means ended by failure.
             var result = new ContractResult<ScriptResult>()
             {
                 Data = new ScriptResult()
@@ -29,7 +29,7 @@ namespace Garmelia.Robot.ActionScript
                     JobId = req.JobId,
                     SendCount = req.SendCount,
                     Count = req.Count,
-                    Status = 1,  //进行中
+                    Status = (int)JobStatus.Running,  //进行中
                 }
             };
             if (!string.IsNullOrEmpty(req.Message))
@@ -76,12 +76,12 @@ namespace Garmelia.Robot.ActionScript
                     }
                     else
                     {
-                        result.Data.Status = 4; //失败结束
+                        result.Data.Status = (int)JobStatus.Stop; //失败结束
                     }
 
-                    // A label ending with status 4 stops the remaining labels. Its data message is
+                    // A label ending with status Stop stops the remaining labels. Its data message is
                     // preferred, with the error message as fallback.
-                    if (one.Data.Status == 4)
+                    if (one.Data.Status == (int)JobStatus.Stop)
                     {
                         result.Data.Message = string.IsNullOrEmpty(one.Data.Message) ? one.ErrorMessage : one.Data.Message;
                         break; //中间跳出
@@ -90,12 +90,12 @@ namespace Garmelia.Robot.ActionScript
                 }
                 catch (Exception ex)
                 {
-                    result.Data.Status = 4;//失败结束
+                    result.Data.Status = (int)JobStatus.Stop;//失败结束
                     // An exception returns at once as an error. No further labels are tried.
                     return result.SetError(ex.Message);
                 }
             }
-            // Also reached after a break with status 4, so callers must check Data.Status.
+            // Also reached after a break with status Stop, so callers must check Data.Status.
             return result.SetSuccessful();
         }
 

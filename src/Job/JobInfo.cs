@@ -90,12 +90,12 @@ namespace Garmelia.Robot.Job
             return this;
         }
         /// <summary>
-        /// Unlike setStatus, this always syncs, even when Status is already 0, and reports no
+        /// Unlike setStatus, this always syncs, even when Status is already Wait, and reports no
         /// progress.
         /// </summary>
         public JobInfo Restart()
         {
-            Status = 0;
+            Status = (int)JobStatus.Wait;
             JobManager.Change(this);
             return this;
         }

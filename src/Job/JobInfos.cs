@@ -60,7 +60,7 @@ namespace Garmelia.Robot.Job
         /// Returns the first job in list order that has the given status, a send time already
         /// passed and no delete flag, or null if there is none.
         /// </summary>
-        public JobInfo Pop(int Status = 0)
+        public JobInfo Pop(int Status = (int)JobStatus.Wait)
         {
             for (int i = 0; i < this.Count; i += 1)
             {

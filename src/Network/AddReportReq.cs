@@ -39,7 +39,7 @@ namespace Garmelia.Robot.Network
             // code that was current when it was built.
             smid = Util.DeviceHelper.GetDeviceId();
             userId = Util.ConstObject.UserCode;
-            productId = 210;
+            productId = Util.ConstObject.ProductId;
             channelId = 10000;
             appVer = "100";
             scriptVer = "100";

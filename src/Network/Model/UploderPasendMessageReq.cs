@@ -12,7 +12,7 @@ namespace Garmelia.Robot.Network.Model
         /// <summary>
         /// 产品Id
         /// </summary>
-        public int ProductId { get; set; } = 210;
+        public int ProductId { get; set; } = Util.ConstObject.ProductId;
         /// <summary>
         /// 发送的最后留言
         /// </summary>
