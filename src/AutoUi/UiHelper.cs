@@ -57,7 +57,7 @@ namespace Garmelia.Robot.AutoUi
             }
 
             //检查微信版本 必须3.9.8以上
-            Process process = exProcess.First<Process>();
+            Process process = exProcess.First();
             if (process != null)
             {
                 // If the main module or its version info cannot be read, the version check is
@@ -72,7 +72,7 @@ namespace Garmelia.Robot.AutoUi
                         // Version compares numerically: 3.9.10 passes, while 3.9.7 throws.
                         if (new Version(versionInfo.FileMajorPart, versionInfo.FileMinorPart, versionInfo.FileBuildPart) < new Version(3, 9, 8))
                         {
-                            throw new Exception("请升级你的微信！当前版本号是" + versionInfo.FileVersion?.ToString() + "至少需要升级到3.9.8");
+                            throw new Exception("请升级你的微信！当前版本号是" + versionInfo.FileVersion + "至少需要升级到3.9.8");
                         }
                     }
                 }

@@ -46,8 +46,7 @@ namespace Garmelia.Robot.Job
                 deviceId = DeviceHelper.GetDeviceId();
                 cts = new CancellationTokenSource();
                 // The request is built once, so every beat sends the same payload.
-                var session = new DeviceHeartReq { PCDevice = deviceId };
-                var req = Network.NetworkHelper.InitBaseReq(session);
+                var req = NetworkHelper.InitBaseReq(new DeviceHeartReq { PCDevice = deviceId });
                 thread = new Thread(new ThreadStart(() =>
                 {
                     while (!cts.Token.IsCancellationRequested)

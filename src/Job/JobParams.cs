@@ -22,8 +22,7 @@ namespace Garmelia.Robot.Job
         public String getContent()
         {
             // Text messages are joined with commas, so "hi" and "bye" give "hi,bye".
-            var x = message!.Where(x => x.type == "text").Select(x => x.getContent()).ToList();
-            return string.Join(",", x);
+            return string.Join(",", message!.Where(x => x.type == "text").Select(x => x.getContent()));
         }
 
         public int getMemberCount()

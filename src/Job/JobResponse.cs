@@ -20,7 +20,7 @@ namespace Garmelia.Robot.Job
             {
                 // jobParams goes through JsonConvert directly, so malformed params throw here,
                 // while a bad nameList only yields null. Every parsed job gets isLocal 0.
-                result.data.ForEach(p => { p.JobParams = JobParams.parse(p.jobParams!); p.NameList = JsonHelper.parse<List<string>>(p.nameList); ;p.isLocal = 0; });
+                result.data.ForEach(p => { p.JobParams = JobParams.parse(p.jobParams!); p.NameList = JsonHelper.parse<List<string>>(p.nameList); p.isLocal = 0; });
             }
             return result;
         }

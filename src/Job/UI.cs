@@ -40,7 +40,7 @@ namespace Garmelia.Robot.Job
         {
             App.Current.Dispatcher.Invoke(() =>
             {
-                App.Current.ServiceProvider.GetRequiredService<ChatList>().RefreshJobInfo(jobInfo, autoScrollBottom); ;
+                App.Current.ServiceProvider.GetRequiredService<ChatList>().RefreshJobInfo(jobInfo, autoScrollBottom);
             });
         }
 

@@ -71,7 +71,7 @@ namespace Garmelia.Robot.FunUI.InfoEdit
                     ShowError("请重新选择时间！");
                     return;
                 }
-                SendTime = ((DateTime)time);
+                SendTime = time;
             }
             else
             {
