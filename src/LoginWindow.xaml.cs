@@ -339,7 +339,7 @@ namespace Garmelia.Robot
 
                 }).Start();
 
-                #region  轮训状态
+                #region  轮询状态
 
                 cts?.Cancel();
                 cts = new CancellationTokenSource();
@@ -347,7 +347,7 @@ namespace Garmelia.Robot
                 thread = new Thread(() => DoWork(token));
                 thread.Start();
 
-                #endregion  轮训状态
+                #endregion  轮询状态
             }
         }
 
