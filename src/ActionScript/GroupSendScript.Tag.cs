@@ -12,8 +12,6 @@ namespace Garmelia.Robot.ActionScript
 {
     public partial class GroupSendScript
     {
-        const string NickTag = "亲密昵称";
-
         /// <summary>
         /// 发送到一个标签的所有成员
         /// Members already in jobInfo.NameList are skipped. Errors throw; SendToTags turns them into
@@ -46,7 +44,7 @@ namespace Garmelia.Robot.ActionScript
                 OpenChat(wechat, member.NickName);
                 if (!string.IsNullOrEmpty(req.Message))
                 {
-                    Paste(() => System.Windows.Clipboard.SetText(req.WithNickName ? req.Message.Replace(NickTag, member.NickName) : req.Message));
+                    Paste(() => System.Windows.Clipboard.SetText(req.WithNickName ? req.Message.Replace(JobInfo.NickTag, member.NickName) : req.Message));
                 }
                 foreach (var file in req.LocalFileUrl ?? Enumerable.Empty<string>())
                 {

@@ -59,7 +59,7 @@ namespace Garmelia.Robot.Job
 
 
 
-        const string NickTag = "亲密昵称";
+        public const string NickTag = "亲密昵称";
         public List<ThisSendTagAndNick> TagAndNick
         {
             get; set;
